@@ -1,0 +1,46 @@
+/*
+ * Wraps a parameterless Action as an ICommand for WPF. It can always execute and ignores the
+ * command parameter.
+ */
+using System;
+using System.Windows.Input;
+using Interop;
+
+namespace MD_Dialogs.UI
+{
+    public class Command : ICommand
+    {
+        private Delegate _action;
+
+        /// <summary>
+        /// Never raised, because CanExecute always returns true.
+        /// </summary>
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            try
+            {
+                // Any exception from the action is swallowed, so a failing command simply has no
+                // effect.
+                _action.DynamicInvoke();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public Command(Action _exec)
+        {
+            _action = _exec;
+        }
+    }
+
+
+
+}
