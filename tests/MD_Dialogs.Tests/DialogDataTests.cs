@@ -75,7 +75,8 @@ namespace MD_Dialogs.Tests
             var checks = ((CheckListItem)items[9]).Items;
             checks[1].IsChecked = false;
             checks[2].IsChecked = true;
-            ((RadioItem)items[10]).Items[2].IsChecked = true;
+            ((RadioItem)items[10]).Items[0].IsChecked = true;
+            ((RadioItem)items[10]).Items[2].IsChecked = true; // clears the first: one choice a group
             string ausgabe = Path.Combine(_dir, "Ausgabe.txt");
 
             dd.Write(ausgabe, false);

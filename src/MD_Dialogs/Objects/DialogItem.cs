@@ -442,7 +442,26 @@ namespace MD_Dialogs.Objects
     [XmlIgnore]
     public List<ChoiceEntry> Items
     {
-      get { return _items ?? (_items = Value.Select(v => new ChoiceEntry(this, v, false)).ToList()); }
+      get
+      {
+        if (_items == null)
+        {
+          _items = Value.Select(v => new ChoiceEntry(this, v, false)).ToList();
+          // One choice of the group at a time: each radio button of the window stands in a group
+          // of its own, so checking an entry clears the others here.
+          foreach (var entry in _items)
+          {
+            entry.PropertyChanged += (s, e) =>
+            {
+              if (entry.IsChecked)
+              {
+                _items.Where(o => o != entry).ToList().ForEach(o => o.IsChecked = false);
+              }
+            };
+          }
+        }
+        return _items;
+      }
     }
     [XmlAttribute]
     public bool MustCheck { get; set; }
