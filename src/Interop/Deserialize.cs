@@ -72,7 +72,7 @@ namespace Interop
             try
             {
                 // FileMode.Open throws when the file is missing; the catch turns that into null.
-                FileStream file = new FileStream(_binaryfile, FileMode.Open);
+                using FileStream file = new FileStream(_binaryfile, FileMode.Open);
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 ret = formatter.Deserialize(file);
                 file.Close();

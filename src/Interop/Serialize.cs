@@ -32,7 +32,7 @@ namespace Interop
             {
                 XmlSerializer obj = new XmlSerializer(_object.GetType());
                 // The false argument overwrites an existing file instead of appending to it.
-                StreamWriter file = new StreamWriter(_filename, false, iso);
+                using StreamWriter file = new StreamWriter(_filename, false, iso);
                 obj.Serialize(file, _object);
                 file.Close();
             }
@@ -55,7 +55,7 @@ namespace Interop
             {
                 XmlSerializer obj = new XmlSerializer(_object.GetType(), _AddTypes);
                 // FileMode.Create truncates an existing file before writing.
-                FileStream file = new FileStream(_filename, FileMode.Create);
+                using FileStream file = new FileStream(_filename, FileMode.Create);
                 obj.Serialize(file, _object);
                 file.Close();
             }
@@ -87,7 +87,7 @@ namespace Interop
 
             try
             {
-                FileStream file = new FileStream(_filename, FileMode.Create);
+                using FileStream file = new FileStream(_filename, FileMode.Create);
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 formatter.Serialize(file, _object);
                 file.Close();

@@ -97,7 +97,7 @@ namespace MD_Dialogs
                     (typeof(FileItem).IsAssignableFrom(_dd.Items.First().GetType())
                     || typeof(FolderItem).IsAssignableFrom(_dd.Items.First().GetType())))
                 {
-                    switch (_dd.Items.First().GetType().Name)
+                    switch (_dd.Items.First() is FileItem ? "FileItem" : "FolderItem")
                     {
                         case "FileItem":
                             ((FileItem)_dd.Items.First()).Select.Execute(((FileItem)_dd.Items.First()));

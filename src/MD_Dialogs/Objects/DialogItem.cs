@@ -175,7 +175,8 @@ namespace MD_Dialogs.Objects
     {
       var fsd = new OpenFileDialog();
       fsd.DefaultExt = Extension;
-      fsd.Filter = Extension;
+      // A plain suffix such as "dwg" or "*.dwg" has no description and bar, which Filter needs.
+      fsd.Filter = string.IsNullOrEmpty(Extension) || Extension.Contains("|") ? Extension : string.Format("*.{0}|*.{0}", Extension.TrimStart('*', '.'));
 
       if (!string.IsNullOrEmpty(value))
       {

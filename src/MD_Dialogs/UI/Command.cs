@@ -26,12 +26,12 @@ namespace MD_Dialogs.UI
         {
             try
             {
-                // Any exception from the action is swallowed, so a failing command simply has no
-                // effect.
                 _action.DynamicInvoke();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // DynamicInvoke wraps the action's exception; its own message is shown.
+                System.Windows.MessageBox.Show((ex.InnerException ?? ex).Message, "Fehler", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             }
         }
 
