@@ -79,7 +79,7 @@ namespace MD_Dialogs.Objects
         /// <summary>
         /// nur für debug um Konfigurationen zu schreiben
         /// </summary>
-        public DialogData(bool c, string _ausgabe)
+        public DialogData(bool c, string _vorgabe)
         {
             Items = new ObservableCollection<DialogItem>();            
 
@@ -144,7 +144,7 @@ namespace MD_Dialogs.Objects
                 new DialogItem() { Label = "---------------ENDE------------" }
             } });
             
-            Interop.Serialize.ToXMLfile(this, _ausgabe);
+            Interop.Serialize.ToXMLfile(this, _vorgabe);
         }
 
         public void Write(string _ausgabe, bool _empty = false)

@@ -27,7 +27,7 @@ namespace MD_Dialogs.Objects
       Title = string.Empty;
     }
 
-    public DialogDataX(bool c, string _ausgabe)
+    public DialogDataX(bool c, string _vorgabe)
     {
       Items = new List<DialogItem>();
       Title = "Test";
@@ -83,7 +83,7 @@ namespace MD_Dialogs.Objects
       Items.Add(new ListItem() { Label = "Beispiel-Listbox", Value = new List<string>() { "1", "2", "3", "4" } });
       Items.Add(new DialogItem() { Label = "---------------ENDE------------" });
 
-      Interop.Serialize.ToXMLfile(this, _ausgabe);
+      Interop.Serialize.ToXMLfile(this, _vorgabe);
     }
 
     public void Write(string _ausgabe, bool _empty = false)
