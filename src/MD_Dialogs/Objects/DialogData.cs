@@ -149,9 +149,9 @@ namespace MD_Dialogs.Objects
 
         public void Write(string _ausgabe, bool _empty = false)
         {
-            Encoding yEnc;
-            yEnc = System.Text.Encoding.GetEncoding(new CultureInfo("de-DE").TextInfo.ANSICodePage);
-            using (var _fs = new StreamWriter(_ausgabe, false, yEnc))
+            Encoding ansi;
+            ansi = System.Text.Encoding.GetEncoding(new CultureInfo("de-DE").TextInfo.ANSICodePage);
+            using (var _fs = new StreamWriter(_ausgabe, false, ansi))
             {
                 if (_empty)
                 {

@@ -105,9 +105,9 @@ namespace MD_Dialogs.Objects
                 _res = string.Format("Wert muss zwischen {0} und {1} gewählt werden!", Min, Max);
               }
             }
-            catch (Exception c)
+            catch (Exception ex)
             {
-              _res = c.Message;
+              _res = ex.Message;
             }
           }
         }
@@ -121,9 +121,9 @@ namespace MD_Dialogs.Objects
               _res = string.Format("Wert muss zwischen {0} und {1} gewählt werden!", Min, Max);
             }
           }
-          catch (Exception c)
+          catch (Exception ex)
           {
-            _res = c.Message;
+            _res = ex.Message;
           }
         }
         return _res;
@@ -295,9 +295,9 @@ namespace MD_Dialogs.Objects
             return string.Format("Wert muss zwischen {0} und {1} gewählt werden!", Min, Max);
           }
         }
-        catch (Exception c)
+        catch (Exception ex)
         {
-          return c.Message;
+          return ex.Message;
         }
         return null;
       }
