@@ -100,7 +100,7 @@ namespace MD_Dialogs
                     switch (_dd.Items.First() is FileItem ? "FileItem" : "FolderItem")
                     {
                         case "FileItem":
-                            ((FileItem)_dd.Items.First()).Select.Execute(((FileItem)_dd.Items.First()));
+                            ((FileItem)_dd.Items.First()).Select.Execute(_dd.Items.First());
                             // false asks Write for the picked value rather than an empty result,
                             // the same as Ok in MainWindow.
                             _dd.Write(_ausgabe, false);
@@ -112,7 +112,7 @@ namespace MD_Dialogs
                             break;
 
                         case "FolderItem":
-                            ((FolderItem)_dd.Items.First()).Select.Execute(((FolderItem)_dd.Items.First()));
+                            ((FolderItem)_dd.Items.First()).Select.Execute(_dd.Items.First());
                             _dd.Write(_ausgabe, false);
                             //wait.txt Löschen
                             if (File.Exists(_waitFile))

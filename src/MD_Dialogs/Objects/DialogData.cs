@@ -66,7 +66,7 @@ namespace MD_Dialogs.Objects
         {
             if (e.Action == NotifyCollectionChangedAction.Add)
             {
-                ((DialogItem)e.NewItems[0]).PropertyChanged += DialogData_PropertyChanged; ;
+                ((DialogItem)e.NewItems[0]).PropertyChanged += DialogData_PropertyChanged;
             }
         }
 
